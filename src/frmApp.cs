@@ -42,6 +42,7 @@ namespace CustomComboDataBinding
 
             string sElementNo = smartCombo1.Value;
             string sElementName = smartCombo1.Text;
+            MessageBox.Show(sElementNo + " - " + sElementName);
 
         }
     }
