@@ -4,9 +4,13 @@ using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
 using System.Threading;
+using Xunit;
 
 namespace CustomComboDataBinding.Tests
 {
+    [CollectionDefinition("SQL Server stand-in")]
+    public class SqlServerStandInCollection : ICollectionFixture<SqlServerStandIn> { }
+
     /// <summary>
     /// Runs stubs/sqlserver.py with src/Accounting.sql for the whole test run.
     /// </summary>
