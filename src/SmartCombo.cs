@@ -46,12 +46,11 @@ namespace CustomComboDataBinding
         }
 
         /// <summary>
-        /// Needs a bound list with a selected item, because SelectedValue is null otherwise and
-        /// ToString throws.
+        /// The selected item's ValueID, or "" when nothing is bound or selected.
         /// </summary>
         public string Value
         {
-            get { return this.SelectedValue.ToString();}
+            get { return Convert.ToString(this.SelectedValue);}
         }
 
         /// <summary>

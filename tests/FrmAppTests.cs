@@ -63,5 +63,15 @@ namespace CustomComboDataBinding.Tests
                 Assert.Equal("Cash", combo.Text);
             }
         }
+
+        [Fact]
+        public void GetData_BeforeLoadDataReadsNoAccount()
+        {
+            using (frmApp form = new frmApp())
+            {
+                form.Show();
+                Assert.Equal("", ((SmartCombo)form.Controls["smartCombo1"]).Value);
+            }
+        }
     }
 }
