@@ -13,6 +13,10 @@ namespace CustomComboDataBinding
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                cn.Dispose();
+            }
             base.Dispose(disposing);
         }
 
